@@ -44,7 +44,7 @@ namespace WcfDataServiceSample.SL {
       entity.BeginSaveChanges((result) => {
         try {
           NorthwindEntities tmpEntity = result.AsyncState as NorthwindEntities;
-          DataServiceResponse ds = tmpEntity.EndSaveChanges(result);
+          tmpEntity.EndSaveChanges(result);
         } catch (System.Exception e) {
           MessageBox.Show("Error:" + e.Message);
         }
