@@ -10,8 +10,8 @@ using WcfDataServiceSample.SL.Model;
 namespace WcfDataServiceSample.SL {
   public partial class MainPage : UserControl {
     public MainPage() {
-      NorthwindEntities entity = new NorthwindEntities(new Uri("http://localhost:15350/NorthwindDataService.svc"));
-      DataServiceQuery<Orders> query = entity.Orders;
+      NorthwindEntities context = new NorthwindEntities(new Uri("http://localhost:15350/NorthwindDataService.svc"));
+      DataServiceQuery<Orders> query = context.Orders;
       query.BeginExecute((result) => {
         try {
           // The query arrives as AsyncState because it is passed as the state argument of
@@ -30,8 +30,8 @@ namespace WcfDataServiceSample.SL {
 
           // The context does not notice property setters by itself, so without this call
           // SaveChanges would send no update.
-          entity.ChangeState(order, EntityStates.Modified);
-          TestSave(entity);
+          context.ChangeState(order, EntityStates.Modified);
+          TestSave(context);
         } catch (System.Exception e) {
           MessageBox.Show("Error:" + e.Message);
         }
@@ -40,16 +40,16 @@ namespace WcfDataServiceSample.SL {
       InitializeComponent();
     }
 
-    public void TestSave(NorthwindEntities entity) {
-      entity.BeginSaveChanges((result) => {
+    public void TestSave(NorthwindEntities context) {
+      context.BeginSaveChanges((result) => {
         try {
-          NorthwindEntities tmpEntity = result.AsyncState as NorthwindEntities;
-          tmpEntity.EndSaveChanges(result);
+          NorthwindEntities asyncContext = result.AsyncState as NorthwindEntities;
+          asyncContext.EndSaveChanges(result);
         } catch (System.Exception e) {
           MessageBox.Show("Error:" + e.Message);
         }
 
-      }, entity);
+      }, context);
     }
   }
 }
